@@ -49,6 +49,38 @@ namespace CP210x
     }
 
     /// <summary>
+    /// Native baud-rate table row, in the vendor library's layout.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+    internal struct BAUD_CONFIG
+    {
+        public ushort BaudGen;
+        public ushort Timer0Reload;
+        public byte Prescaler;
+        public uint BaudRate;
+    }
+
+    /// <summary>
+    /// Native port configuration, in the vendor library's layout.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+    internal struct PORT_CONFIG
+    {
+        public ushort Mode;
+        public ushort Reset_Latch;
+        public ushort Suspend_Latch;
+        public byte EnhancedFxn;
+    }
+
+    /// <summary>
+    /// The status byte that the wrappers return.
+    /// </summary>
+    internal static class CP210x_Status
+    {
+        public const byte CP210x_SUCCESS = CP210x_Manufacturing.CP210x_SUCCESS;
+    }
+
+    /// <summary>
     /// Thin wrapper over CP210xManufacturing.dll; most calls take a handle from Open, which should
     /// be given back through Close.
     /// </summary>
