@@ -743,10 +743,10 @@ namespace CP210x
                 string tempText = "MONITOR #";
                 tempText += (i + 1).ToString() + " : s/n ";
 
-                // The label always uses the A half's serial number with its last character
-                // removed. A link made only from a "b" half still reads PortA_QuatezaID, which
-                // stays 0.
-                tempText += Quateza_Devices[Quateza_Monitors[i].PortA_QuatezaID].SerialNumber.Substring(0, Quateza_Devices[Quateza_Monitors[i].PortA_QuatezaID].SerialNumber.Length - 1);
+                // The label uses the serial number of the A half, or of the B half when no A half
+                // was found, with its last character removed.
+                ushort Label_ID = Quateza_Monitors[i].PortA_Valid ? Quateza_Monitors[i].PortA_QuatezaID : Quateza_Monitors[i].PortB_QuatezaID;
+                tempText += Quateza_Devices[Label_ID].SerialNumber.Substring(0, Quateza_Devices[Label_ID].SerialNumber.Length - 1);
 
                 Port_Names.Add(tempText);
             }
@@ -1125,6 +1125,12 @@ namespace CP210x
                     tempBaud.Timer0Reload = 65530;
                     Baud_Rates.Add(tempBaud);
 
+                    // Rows 0 and 1 keep their object; the selected entry starts from the same
+                    // fields in a new one, so setting it below leaves them fixed.
+                    tempBaud = new CP210x_Baud_Config();
+                    tempBaud.BaudRate = 15000000;
+                    tempBaud.BaudGen = 65520;
+
                     // Prescaler 1 and Timer0Reload 65496 are the defaults for every band below;
                     // only the 12000000, 921600 and 300 bands override them.
                     tempBaud.Prescaler = 1;
@@ -1348,8 +1354,8 @@ namespace CP210x
                     // a 32-entry table in which every remaining slot maps to the same rate.
                     for (ushort i = 0; i < 30; i++)
                     {
-                        // CP210x_Baud_Config is added by value in each pass, so all 30 entries
-                        // carry the same fields.
+                        // The same selected entry is added in each pass, so all 30 entries carry
+                        // the same fields.
                         Baud_Rates.Add(tempBaud);
                     }
 
