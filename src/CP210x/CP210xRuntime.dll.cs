@@ -9,12 +9,6 @@ namespace CP210x
     /// </summary>
     internal class CP210x_Runtime
     {
-        public const int CP210x_SUCCESS = 0;
-        public const int CP210x_INVALID_HANDLE = 1;
-        public const int CP210x_COMMAND_FAILED = 8;
-        public const byte CP210x_MAX_PRODUCT_STRLEN = 0x7e;
-        public const byte CP210x_MAX_SERIAL_STRLEN = 0x3f;
-
         private const uint GENERIC_READ = 0x80000000;
         private const uint GENERIC_WRITE = 0x40000000;
         private const uint OPEN_EXISTING = 3;
@@ -46,12 +40,12 @@ namespace CP210x
                 Handle = CreateFile("\\\\.\\" + Port_Name, GENERIC_READ | GENERIC_WRITE, 0, IntPtr.Zero, OPEN_EXISTING, 0, IntPtr.Zero);
                 if (Handle == INVALID_HANDLE_VALUE)
                 {
-                    ret = CP210x_INVALID_HANDLE;
+                    ret = CP210x_Manufacturing.CP210x_INVALID_HANDLE;
                 }
             }
             catch
             {
-                ret = CP210x_COMMAND_FAILED;
+                ret = CP210x_Manufacturing.CP210x_COMMAND_FAILED;
             }
             return Convert.ToByte(ret);
         }
@@ -64,12 +58,12 @@ namespace CP210x
             {
                 if (!CloseHandle(Handle))
                 {
-                    ret = CP210x_INVALID_HANDLE;
+                    ret = CP210x_Manufacturing.CP210x_INVALID_HANDLE;
                 }
             }
             catch
             {
-                ret = CP210x_COMMAND_FAILED;
+                ret = CP210x_Manufacturing.CP210x_COMMAND_FAILED;
             }
             return Convert.ToByte(ret);
         }
@@ -89,7 +83,7 @@ namespace CP210x
                     catch
                     {
                         Latch = 0;
-                        ret = CP210x_COMMAND_FAILED;
+                        ret = CP210x_Manufacturing.CP210x_COMMAND_FAILED;
                     }
                 }
             }
@@ -109,7 +103,7 @@ namespace CP210x
             }
             catch
             {
-                ret = CP210x_COMMAND_FAILED;
+                ret = CP210x_Manufacturing.CP210x_COMMAND_FAILED;
             }
             return Convert.ToByte(ret);
         }
@@ -117,7 +111,7 @@ namespace CP210x
         public byte GetProductString(IntPtr Handle, ref string Product)
         {
             uint ret = 0;
-            byte[] Str = new Byte[CP210x_MAX_PRODUCT_STRLEN];
+            byte[] Str = new Byte[CP210x_Manufacturing.CP210x_MAX_PRODUCT_STRLEN];
             byte i = 0;
             byte j = 0;
 
@@ -131,12 +125,12 @@ namespace CP210x
                     }
                     catch
                     {
-                        ret = CP210x_COMMAND_FAILED;
+                        ret = CP210x_Manufacturing.CP210x_COMMAND_FAILED;
                     }
                 }
             }
             Product = "";
-            if (ret == CP210x_SUCCESS)
+            if (ret == CP210x_Manufacturing.CP210x_SUCCESS)
             {
                 for (i = 0; i < j; i++)
                 {
@@ -149,7 +143,7 @@ namespace CP210x
         public byte GetSerialNumber(IntPtr Handle, ref string SerialNumber)
         {
             uint ret = 0;
-            byte[] Str = new Byte[CP210x_MAX_SERIAL_STRLEN];
+            byte[] Str = new Byte[CP210x_Manufacturing.CP210x_MAX_SERIAL_STRLEN];
             byte i = 0;
             byte j = 0;
 
@@ -163,12 +157,12 @@ namespace CP210x
                     }
                     catch
                     {
-                        ret = CP210x_COMMAND_FAILED;
+                        ret = CP210x_Manufacturing.CP210x_COMMAND_FAILED;
                     }
                 }
             }
             SerialNumber = "";
-            if (ret == CP210x_SUCCESS)
+            if (ret == CP210x_Manufacturing.CP210x_SUCCESS)
             {
                 for (i = 0; i < j; i++)
                 {
