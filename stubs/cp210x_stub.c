@@ -9,6 +9,7 @@
  *   vid N, pid N, version N, part N, lock N, maxpower N, selfpower N, latch N
  *   serial TEXT, product TEXT       the rest of the line
  *   port MODE RESET_LATCH SUSPEND_LATCH ENHANCEDFXN
+ *   portfail 1                      reading the port config fails on this device
  *   baud ROW BAUDGEN TIMER0RELOAD PRESCALER BAUDRATE    ROW 0 to 31; rows not given are 0
  */
 #include <stdint.h>
@@ -18,6 +19,7 @@
 
 #define CP210x_SUCCESS 0x00
 #define CP210x_INVALID_HANDLE 0x01
+#define CP210x_DEVICE_IO_FAILED 0x03
 #define CP210x_DEVICE_NOT_FOUND 0xFF
 #define MAX_DEVICES 32
 #define NUM_BAUD_CONFIGS 32
@@ -32,7 +34,7 @@ typedef struct
     char port[128];
     char serial[128];
     char product[128];
-    unsigned long vid, pid, version, part, lock, maxpower, selfpower, latch;
+    unsigned long vid, pid, version, part, lock, maxpower, selfpower, latch, portfail;
     PORT_CONFIG config;
     BAUD_CONFIG baud[NUM_BAUD_CONFIGS];
 } DEVICE;
@@ -80,6 +82,7 @@ static void load(void)
         else if (!strcmp(word, "maxpower")) d->maxpower = v[0];
         else if (!strcmp(word, "selfpower")) d->selfpower = v[0];
         else if (!strcmp(word, "latch")) d->latch = v[0];
+        else if (!strcmp(word, "portfail")) d->portfail = v[0];
         else if (!strcmp(word, "port"))
         {
             d->config.Mode = v[0];
@@ -110,6 +113,8 @@ static void save(void)
         DEVICE *d = &devices[i];
         fprintf(f, "device %s\nvid 0x%04lX\npid 0x%04lX\nserial %s\nproduct %s\n", d->port, d->vid, d->pid, d->serial, d->product);
         fprintf(f, "version 0x%04lX\npart %lu\nlock %lu\nmaxpower %lu\nselfpower %lu\nlatch 0x%04lX\n", d->version, d->part, d->lock, d->maxpower, d->selfpower, d->latch);
+        if (d->portfail)
+            fprintf(f, "portfail %lu\n", d->portfail);
         fprintf(f, "port 0x%04X 0x%04X 0x%04X 0x%02X\n", d->config.Mode, d->config.Reset_Latch, d->config.Suspend_Latch, d->config.EnhancedFxn);
         for (int r = 0; r < NUM_BAUD_CONFIGS; r++)
             fprintf(f, "baud %d %u %u %u %u\n", r, d->baud[r].BaudGen, d->baud[r].Timer0Reload, d->baud[r].Prescaler, d->baud[r].BaudRate);
@@ -228,6 +233,8 @@ int CP210x_GetPortConfig(void *handle, PORT_CONFIG *config)
 
     if (!d)
         return CP210x_INVALID_HANDLE;
+    if (d->portfail)
+        return CP210x_DEVICE_IO_FAILED;
     *config = d->config;
     return CP210x_SUCCESS;
 }

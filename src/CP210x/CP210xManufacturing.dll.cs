@@ -300,11 +300,10 @@ namespace CP210x
             uint ret = 0;
             byte[] Dat;
             byte temp;
-            byte i;
+            int i;
 
             // The buffer is one byte longer than the name so the last byte stays zero and ends the
-            // string for the native call; each char is cut to its low byte, and i is a byte, so a
-            // name of 256 or more characters overruns the index.
+            // string for the native call; each char is cut to its low byte.
             Dat = new Byte[Filename.Length + 1];
             i = 0;
             foreach (Char t in Filename)

@@ -588,7 +588,7 @@ namespace CP210x
                             // An "a" half is skipped if a link already holds an "a" half with the
                             // same prefix. Otherwise it is attached to an existing "b" half, or
                             // else a new link is started.
-                            if (tempMonitor.PortA_Valid && Quateza_Devices[tempMonitor.PortA_QuatezaID].SerialNumber.StartsWith(Quateza_Devices[i].SerialNumber.Substring(0, Quateza_Devices[i].SerialNumber.Length - 1)))
+                            if (tempMonitor.PortA_Valid && Quateza_Devices[tempMonitor.PortA_QuatezaID].SerialNumber.Equals(Quateza_Devices[i].SerialNumber.Substring(0, Quateza_Devices[i].SerialNumber.Length - 1) + "a"))
                             {
                                 Link_Found = true;
                             }
@@ -599,7 +599,7 @@ namespace CP210x
                             bool Run_Checks = false;
                             foreach (Quateza_Monitor_Links tempMonitor in Quateza_Monitors)
                             {
-                                if (tempMonitor.PortB_Valid && Quateza_Devices[tempMonitor.PortB_QuatezaID].SerialNumber.StartsWith(Quateza_Devices[i].SerialNumber.Substring(0, Quateza_Devices[i].SerialNumber.Length - 1)))
+                                if (tempMonitor.PortB_Valid && Quateza_Devices[tempMonitor.PortB_QuatezaID].SerialNumber.Equals(Quateza_Devices[i].SerialNumber.Substring(0, Quateza_Devices[i].SerialNumber.Length - 1) + "b"))
                                 {
                                     // The index i is stored as a ushort, which limits this scheme
                                     // to 65536 devices.
@@ -624,7 +624,7 @@ namespace CP210x
                         bool Link_Found = false;
                         foreach (Quateza_Monitor_Links tempMonitor in Quateza_Monitors)
                         {
-                            if (tempMonitor.PortB_Valid && Quateza_Devices[tempMonitor.PortB_QuatezaID].SerialNumber.StartsWith(Quateza_Devices[i].SerialNumber.Substring(0, Quateza_Devices[i].SerialNumber.Length - 1)))
+                            if (tempMonitor.PortB_Valid && Quateza_Devices[tempMonitor.PortB_QuatezaID].SerialNumber.Equals(Quateza_Devices[i].SerialNumber.Substring(0, Quateza_Devices[i].SerialNumber.Length - 1) + "b"))
                             {
                                 Link_Found = true;
                             }
@@ -635,7 +635,7 @@ namespace CP210x
                             bool Run_Checks = false;
                             foreach (Quateza_Monitor_Links tempMonitor in Quateza_Monitors)
                             {
-                                if (tempMonitor.PortA_Valid && Quateza_Devices[tempMonitor.PortA_QuatezaID].SerialNumber.StartsWith(Quateza_Devices[i].SerialNumber.Substring(0, Quateza_Devices[i].SerialNumber.Length - 1)))
+                                if (tempMonitor.PortA_Valid && Quateza_Devices[tempMonitor.PortA_QuatezaID].SerialNumber.Equals(Quateza_Devices[i].SerialNumber.Substring(0, Quateza_Devices[i].SerialNumber.Length - 1) + "a"))
                                 {
                                     tempMonitor.PortB_QuatezaID = i;
                                     tempMonitor.PortB_Valid = true;
@@ -828,20 +828,23 @@ namespace CP210x
                     }
                     if (CP210x_MFG.Open(tempQuateza.Device_ID, ref tempDevice) == CP210x_Status.CP210x_SUCCESS)
                     {
-                        CP210x_MFG.GetPortConfig(tempDevice, ref PortConfig);
+                        // A configuration that could not be read is not written back, so the
+                        // stored power-on latches are never replaced by zeroes.
+                        if (CP210x_MFG.GetPortConfig(tempDevice, ref PortConfig) == CP210x_Status.CP210x_SUCCESS)
+                        {
+                            // Only the masked bits are cleared and then set from Value, so the other
+                            // reset-state pins keep their stored values. For example, Mask 0x0100 and
+                            // Value 0x0100 set bit 8 and leave the rest unchanged.
+                            PortConfig.Reset_Latch &= Convert.ToUInt16(0xFFFF ^ Mask_Value);
+                            PortConfig.Reset_Latch |= Convert.ToUInt16(Latch_Value & Mask_Value);
 
-                        // Only the masked bits are cleared and then set from Value, so the other
-                        // reset-state pins keep their stored values. For example, Mask 0x0100 and
-                        // Value 0x0100 set bit 8 and leave the rest unchanged.
-                        PortConfig.Reset_Latch &= Convert.ToUInt16(0xFFFF ^ Mask_Value);
-                        PortConfig.Reset_Latch |= Convert.ToUInt16(Latch_Value & Mask_Value);
+                            // The suspend latch gets the same update as the reset latch, so the pin
+                            // keeps its level while the device is suspended.
+                            PortConfig.Suspend_Latch &= Convert.ToUInt16(0xFFFF ^ Mask_Value);
+                            PortConfig.Suspend_Latch |= Convert.ToUInt16(Latch_Value & Mask_Value);
 
-                        // The suspend latch gets the same update as the reset latch, so the pin
-                        // keeps its level while the device is suspended.
-                        PortConfig.Suspend_Latch &= Convert.ToUInt16(0xFFFF ^ Mask_Value);
-                        PortConfig.Suspend_Latch |= Convert.ToUInt16(Latch_Value & Mask_Value);
-
-                        CP210x_MFG.SetPortConfig(tempDevice, PortConfig);
+                            CP210x_MFG.SetPortConfig(tempDevice, PortConfig);
+                        }
 
                         CP210x_MFG.Close(tempDevice);
                     }
@@ -1137,7 +1140,7 @@ namespace CP210x
                     tempBaud.Timer0Reload = 65496;
 
                     //12000000
-                    if (Baud_Rate >= 12000000)
+                    if (Baud_Rate >= 1053258)
                     {
                         tempBaud.BaudRate = 12000000;
                         tempBaud.BaudGen = 65516;

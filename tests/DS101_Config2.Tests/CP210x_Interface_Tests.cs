@@ -59,7 +59,8 @@ namespace DS101_Config2.Tests
         [Fact]
         public void Masked_Line_Writes_Leave_The_Other_Lines_And_The_Low_Byte_Of_The_Latches()
         {
-            Devices.Write( Devices.Device( 0, Devices.AXID, "QZ100", 0xB, "port 0x0000 0x0B3C 0x0A3C 0x00" ) );
+            Devices.Write( Devices.Device( 0, Devices.AXID, "QZ100", 0xB, "port 0x0000 0x0B3C 0x0A3C 0x00" ),
+                Devices.Device( 1, Devices.AXID, "QZ101", 0x0, "portfail 1\nport 0x0000 0x0A3C 0x0A3C 0x00" ) );
             CP210x_Interface adaptors = new CP210x_Interface();
 
             adaptors.Set_Adaptor_XID( "/dev/ttyUSB0", true );
@@ -79,6 +80,11 @@ namespace DS101_Config2.Tests
             adaptors.Set_Adaptor_RS232_Mode( "/dev/ttyUSB9" );
             Assert.False( adaptors.Get_Mode( "/dev/ttyUSB9" ) );
             Assert.Equal( "0x0005", Devices.Read( 0, "latch" ) );
+
+            // when the power-on latches can't be read, they are left as stored
+            adaptors.Set_Adaptor_XID( "/dev/ttyUSB1", true );
+            Assert.Equal( "0x0004", Devices.Read( 1, "latch" ) );
+            Assert.Equal( "0x0000 0x0A3C 0x0A3C 0x00", Devices.Read( 1, "port" ) );
         }
 
         [Fact]
