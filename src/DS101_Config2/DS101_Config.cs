@@ -219,10 +219,16 @@ namespace DS101_Config2
                 {
                     return TestFont;
                 }
+                TestFont.Dispose();
             }
 
             return ( SmallestOnFail ) ? new Font( OriginalFont.Name, MinFontSize, OriginalFont.Style ) : OriginalFont;
         }
+
+        // frees an icon handle made by GetHicon (Windows only; Mono's handles are not user32 icons)
+
+        [System.Runtime.InteropServices.DllImport( "user32.dll" )]
+        private static extern bool DestroyIcon( IntPtr handle );
 
         // builds the icon requested from the icon_base image
 
@@ -251,9 +257,17 @@ namespace DS101_Config2
                 int yoffset = ( 48 - Convert.ToInt32( canvas.MeasureString( portname, adjustedFont ).Height ) ) / 2;
 
                 canvas.DrawString( portname, adjustedFont, myBrush, 0, yoffset );
+                adjustedFont.Dispose();
+                canvas.Dispose();
 
-                // Handle is an opaque structure, wrap in an Icon and return it.
-                return Icon.FromHandle( bitmap.GetHicon() );
+                // Handle is an opaque structure, wrap in an Icon and return a copy that owns its
+                // own handle, so this handle and the bitmap are released here.
+                IntPtr handle = bitmap.GetHicon();
+                Icon icon = (Icon)Icon.FromHandle( handle ).Clone();
+                if ( Environment.OSVersion.Platform == PlatformID.Win32NT )
+                    DestroyIcon( handle );
+                bitmap.Dispose();
+                return icon;
             }
             else
             {
@@ -269,9 +283,17 @@ namespace DS101_Config2
                 int yoffset = ( 48 - Convert.ToInt32( canvas.MeasureString( portname, adjustedFont ).Height ) ) / 2;
 
                 canvas.DrawString( portname, adjustedFont, myBrush, 0, yoffset );
+                adjustedFont.Dispose();
+                canvas.Dispose();
 
-                // Handle is an opaque structure, wrap in an Icon and return it.
-                return Icon.FromHandle( bitmap.GetHicon() );
+                // Handle is an opaque structure, wrap in an Icon and return a copy that owns its
+                // own handle, so this handle and the bitmap are released here.
+                IntPtr handle = bitmap.GetHicon();
+                Icon icon = (Icon)Icon.FromHandle( handle ).Clone();
+                if ( Environment.OSVersion.Platform == PlatformID.Win32NT )
+                    DestroyIcon( handle );
+                bitmap.Dispose();
+                return icon;
             }
         }
 
