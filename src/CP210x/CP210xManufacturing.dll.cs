@@ -3,10 +3,6 @@ namespace CP210x
     using System;
     using System.Collections.Generic;
     using System.Runtime.InteropServices;
-    using System.Resources;
-    using System.Runtime.CompilerServices;
-    using System.Runtime.Versioning;
-    using System.Windows.Forms;
 
     /// <summary>
     /// Managed copy of one baud-rate table row, used so callers can work with a List instead of the
