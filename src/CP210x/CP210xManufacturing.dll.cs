@@ -182,58 +182,58 @@ namespace CP210x
         private static extern int CP210x_SetMaxPower(IntPtr cyHandle, byte bMaxPower);
         [return: MarshalAs(UnmanagedType.U4)]
         [DllImport("CP210xManufacturing.dll")]
-        private static extern int CP210x_SetFlushBufferConfig(IntPtr cyIntPtr, byte bFlushBufferConfig);
+        private static extern int CP210x_SetFlushBufferConfig(IntPtr cyHandle, byte bFlushBufferConfig);
         [return: MarshalAs(UnmanagedType.U4)]
         [DllImport("CP210xManufacturing.dll")]
-        private static extern int CP210x_SetDeviceVersion(IntPtr cyIntPtr, short wVersion);
+        private static extern int CP210x_SetDeviceVersion(IntPtr cyHandle, short wVersion);
         [return: MarshalAs(UnmanagedType.U4)]
         [DllImport("CP210xManufacturing.dll")]
-        private static extern unsafe int CP210x_SetBaudRateConfig(IntPtr cyIntPtr, BAUD_CONFIG* baudConfigData);
+        private static extern unsafe int CP210x_SetBaudRateConfig(IntPtr cyHandle, BAUD_CONFIG* baudConfigData);
         [return: MarshalAs(UnmanagedType.U4)]
         [DllImport("CP210xManufacturing.dll")]
-        private static extern unsafe int CP210x_SetPortConfig(IntPtr cyIntPtr, PORT_CONFIG* PortConfig);
+        private static extern unsafe int CP210x_SetPortConfig(IntPtr cyHandle, PORT_CONFIG* PortConfig);
         [return: MarshalAs(UnmanagedType.U4)]
         [DllImport("CP210xManufacturing.dll")]
-        private static extern int CP210x_SetLockValue(IntPtr cyIntPtr);
+        private static extern int CP210x_SetLockValue(IntPtr cyHandle);
         [return: MarshalAs(UnmanagedType.U4)]
         [DllImport("CP210xManufacturing.dll")]
-        private static extern unsafe int CP210x_GetDeviceVid(IntPtr cyIntPtr, short* lpwVid);
+        private static extern unsafe int CP210x_GetDeviceVid(IntPtr cyHandle, short* lpwVid);
         [return: MarshalAs(UnmanagedType.U4)]
         [DllImport("CP210xManufacturing.dll")]
-        private static extern unsafe int CP210x_GetDevicePid(IntPtr cyIntPtr, short* lpwPid);
+        private static extern unsafe int CP210x_GetDevicePid(IntPtr cyHandle, short* lpwPid);
         [return: MarshalAs(UnmanagedType.U4)]
         [DllImport("CP210xManufacturing.dll")]
-        private static extern unsafe int CP210x_GetDeviceProductString(IntPtr cyIntPtr, void* lpProduct, byte* lpbLength, bool bConvertToASCII);
+        private static extern unsafe int CP210x_GetDeviceProductString(IntPtr cyHandle, void* lpProduct, byte* lpbLength, bool bConvertToASCII);
         [return: MarshalAs(UnmanagedType.U4)]
         [DllImport("CP210xManufacturing.dll")]
-        private static extern unsafe int CP210x_GetDeviceSerialNumber(IntPtr cyIntPtr, void* lpSerialNumber, byte* lpbLength, bool bConvertToASCII);
+        private static extern unsafe int CP210x_GetDeviceSerialNumber(IntPtr cyHandle, void* lpSerialNumber, byte* lpbLength, bool bConvertToASCII);
         [return: MarshalAs(UnmanagedType.U4)]
         [DllImport("CP210xManufacturing.dll")]
-        private static extern unsafe int CP210x_GetSelfPower(IntPtr cyIntPtr, bool* lpbSelfPower);
+        private static extern unsafe int CP210x_GetSelfPower(IntPtr cyHandle, bool* lpbSelfPower);
         [return: MarshalAs(UnmanagedType.U4)]
         [DllImport("CP210xManufacturing.dll")]
-        private static extern unsafe int CP210x_GetMaxPower(IntPtr cyIntPtr, byte* lpbPower);
+        private static extern unsafe int CP210x_GetMaxPower(IntPtr cyHandle, byte* lpbPower);
         [return: MarshalAs(UnmanagedType.U4)]
         [DllImport("CP210xManufacturing.dll")]
-        private static extern unsafe int CP210x_GetFlushBufferConfig(IntPtr cyIntPtr, byte* lpbFlushBufferConfig);
+        private static extern unsafe int CP210x_GetFlushBufferConfig(IntPtr cyHandle, byte* lpbFlushBufferConfig);
         [return: MarshalAs(UnmanagedType.U4)]
         [DllImport("CP210xManufacturing.dll")]
-        private static extern unsafe int CP210x_GetDeviceVersion(IntPtr cyIntPtr, short* lpwVersion);
+        private static extern unsafe int CP210x_GetDeviceVersion(IntPtr cyHandle, short* lpwVersion);
         [return: MarshalAs(UnmanagedType.U4)]
         [DllImport("CP210xManufacturing.dll")]
-        private static extern unsafe int CP210x_GetBaudRateConfig(IntPtr cyIntPtr, BAUD_CONFIG* baudConfigData);
+        private static extern unsafe int CP210x_GetBaudRateConfig(IntPtr cyHandle, BAUD_CONFIG* baudConfigData);
         [return: MarshalAs(UnmanagedType.U4)]
         [DllImport("CP210xManufacturing.dll")]
-        private static extern unsafe int CP210x_GetPortConfig(IntPtr cyIntPtr, PORT_CONFIG* PortConfig);
+        private static extern unsafe int CP210x_GetPortConfig(IntPtr cyHandle, PORT_CONFIG* PortConfig);
         [return: MarshalAs(UnmanagedType.U4)]
         [DllImport("CP210xManufacturing.dll")]
-        private static extern unsafe int CP210x_GetLockValue(IntPtr cyIntPtr, byte* lpbLockValue);
+        private static extern unsafe int CP210x_GetLockValue(IntPtr cyHandle, byte* lpbLockValue);
         [return: MarshalAs(UnmanagedType.U4)]
         [DllImport("CP210xManufacturing.dll")]
-        private static extern int CP210x_Reset(IntPtr cyIntPtr);
+        private static extern int CP210x_Reset(IntPtr cyHandle);
         [return: MarshalAs(UnmanagedType.U4)]
         [DllImport("CP210xManufacturing.dll")]
-        private static extern unsafe int CP210x_CreateHexFile(IntPtr cyIntPtr, char* lpvFileName);
+        private static extern unsafe int CP210x_CreateHexFile(IntPtr cyHandle, char* lpvFileName);
 
         /// <summary>
         /// Every wrapper in this class returns the library status as a byte, with CP210x_SUCCESS
