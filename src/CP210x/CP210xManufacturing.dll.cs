@@ -295,7 +295,6 @@ namespace CP210x
         {
             uint ret = 0;
             byte[] Dat;
-            byte temp;
             int i;
 
             // The buffer is one byte longer than the name so the last byte stays zero and ends the
@@ -304,8 +303,7 @@ namespace CP210x
             i = 0;
             foreach (Char t in Filename)
             {
-                temp = (byte)t;
-                Dat[i++] = Convert.ToByte(temp);
+                Dat[i++] = (byte)t;
             }
             unsafe
             {
@@ -948,7 +946,7 @@ namespace CP210x
                 {
                     try
                     {
-                        ret = Convert.ToUInt32(CP210x_GetDeviceSerialNumber(Handle, (void*)pStr, &j, true));
+                        ret = Convert.ToUInt32(CP210x_GetDeviceSerialNumber(Handle, pStr, &j, true));
                     }
                     catch
                     {

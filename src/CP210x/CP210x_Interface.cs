@@ -37,9 +37,9 @@ namespace CP210x
 
             Console.WriteLine("-- Quateza DS101 Adapters --");
 
-            // This value is overwritten at once by the loop start. The loop bound is read again on
-            // each pass, and catalogue indices run from 1 through the count.
-            ushort i = Prod.get_Product_Count(Quateza_Technology.Products.Group.AXID);
+            // The loop bound is read again on each pass, and catalogue indices run from 1 through
+            // the count.
+            ushort i;
 
             for (i = 1; i <= Prod.get_Product_Count(Quateza_Technology.Products.Group.AXID); i++)
             {
@@ -62,8 +62,6 @@ namespace CP210x
 
             Console.WriteLine("-- Bridavia DS101 Adapters --");
 
-            i = Prod.get_Product_Count(Quateza_Technology.Products.Group.BRIDAVIA_AXID);
-
             for (i = 1; i <= Prod.get_Product_Count(Quateza_Technology.Products.Group.BRIDAVIA_AXID); i++)
             {
                 VID = Prod.get_Product_VID(Quateza_Technology.Products.Group.BRIDAVIA_AXID, i);
@@ -84,8 +82,6 @@ namespace CP210x
             }
 
             Console.WriteLine("-- Bus Monitors --");
-
-            i = Prod.get_Product_Count(Quateza_Technology.Products.Group.BUS_MONITORS);
 
             for (i = 1; i <= Prod.get_Product_Count(Quateza_Technology.Products.Group.BUS_MONITORS); i++)
             {
@@ -478,7 +474,7 @@ namespace CP210x
                 // so the count is turned into a zero-based index.
                 while (Number_of_CP210x_Devices > 0)
                 {
-                    tempDevice = (IntPtr)0;
+                    tempDevice = IntPtr.Zero;
                     Number_of_CP210x_Devices -= 1;
 
                     if (CP210x_MFG.Open(Number_of_CP210x_Devices, ref tempDevice) == CP210x_Status.CP210x_SUCCESS)
@@ -1066,7 +1062,7 @@ namespace CP210x
 
                     // An empty list is passed on purpose; whatever SetBaudRateConfig does with an
                     // empty table is what this method calls the default.
-                    List<CP210x_Baud_Config> Baud_Rates = new List<CP210x_Baud_Config>(); ;
+                    List<CP210x_Baud_Config> Baud_Rates = new List<CP210x_Baud_Config>();
 
                     if (CP210x_MFG.Open(temp.Device_ID, ref tempDevice) == CP210x_Status.CP210x_SUCCESS)
                     {

@@ -111,7 +111,7 @@ namespace DS101_Config2
                     // An empty table is left alone. Otherwise the last entry's Timer0Reload is
                     // checked against 0xFFD8, and only when it differs is the table rewritten:
                     // 115200 for every entry in RS485 mode, or the default table in RS232 mode.
-                    if ( ( cfgs.Count > 0 ) && ( cfgs[ cfgs.Count - 1 ].Timer0Reload != (ushort)0xFFD8 ) )
+                    if ( ( cfgs.Count > 0 ) && ( cfgs[ cfgs.Count - 1 ].Timer0Reload != 0xFFD8 ) )
                     {
                         if ( mode )
                             Adaptors.Set_All_Baudrate( name, 115200 );
