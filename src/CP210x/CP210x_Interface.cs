@@ -592,7 +592,7 @@ namespace CP210x
 
                         if (!Link_Found)
                         {
-                            bool Run_Checks = false;
+                            bool Link_Joined = false;
                             foreach (Quateza_Monitor_Links tempMonitor in Quateza_Monitors)
                             {
                                 if (tempMonitor.PortB_Valid && Quateza_Devices[tempMonitor.PortB_QuatezaID].SerialNumber.Equals(Quateza_Devices[i].SerialNumber.Substring(0, Quateza_Devices[i].SerialNumber.Length - 1) + "b"))
@@ -601,11 +601,11 @@ namespace CP210x
                                     // to 65536 devices.
                                     tempMonitor.PortA_QuatezaID = i;
                                     tempMonitor.PortA_Valid = true;
-                                    Run_Checks = true;
+                                    Link_Joined = true;
                                 }
                             }
 
-                            if (!Run_Checks)
+                            if (!Link_Joined)
                             {
                                 Quateza_Monitor_Links tempMonitor = new Quateza_Monitor_Links();
 
@@ -628,18 +628,18 @@ namespace CP210x
 
                         if (!Link_Found)
                         {
-                            bool Run_Checks = false;
+                            bool Link_Joined = false;
                             foreach (Quateza_Monitor_Links tempMonitor in Quateza_Monitors)
                             {
                                 if (tempMonitor.PortA_Valid && Quateza_Devices[tempMonitor.PortA_QuatezaID].SerialNumber.Equals(Quateza_Devices[i].SerialNumber.Substring(0, Quateza_Devices[i].SerialNumber.Length - 1) + "a"))
                                 {
                                     tempMonitor.PortB_QuatezaID = i;
                                     tempMonitor.PortB_Valid = true;
-                                    Run_Checks = true;
+                                    Link_Joined = true;
                                 }
                             }
 
-                            if (!Run_Checks)
+                            if (!Link_Joined)
                             {
                                 Quateza_Monitor_Links tempMonitor = new Quateza_Monitor_Links();
 
